@@ -40,7 +40,7 @@ namespace MassTextDuplicaor
             string newText = "";
             foreach (var file in files)
             {
-               var words = file.Split('\\');
+               var words = file.Split('\\', '/');
                string templatetext = File.ReadAllText(template);
                var name = words[words.Length - 1];
                // Cuts at the first dot, so "a.b.cs" gives "a" and a name with no dot stays whole.
